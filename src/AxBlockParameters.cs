@@ -2,6 +2,7 @@ using System;
 using System.CodeDom.Compiler;
 using System.Collections;
 using System.Diagnostics;
+using Debugger = System.Diagnostics.Debugger;
 
 using EnvDTE;
 
@@ -214,13 +215,13 @@ namespace AxaptaObjectWrapper
             switch (m_clsConnectionParams.WizConnectionMethod)
             {
                 case WizConnMethod.Ax4_0_DotNet:
-                    m_clsAxaptaFactory = new AxaptaObjectModelFactory(AxaptaObjectModelFactory.Version.Version40);
+                    m_clsAxaptaFactory = new AxaptaObjectModelFactory(AxaptaObjectModelFactory.Version.Ax4_0);
                     m_clsAxaptaAdapter = m_clsAxaptaFactory.CreateAxaptaObject();
 
                     break;
 
                 case WizConnMethod.Ax4_0_DotNet_LogonAs:
-                    m_clsAxaptaFactory = new AxaptaObjectModelFactory(AxaptaObjectModelFactory.Version.Version40);
+                    m_clsAxaptaFactory = new AxaptaObjectModelFactory(AxaptaObjectModelFactory.Version.Ax4_0);
                     m_clsAxaptaAdapter = m_clsAxaptaFactory.CreateAxaptaObject();
 
                     break;

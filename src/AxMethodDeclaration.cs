@@ -21,7 +21,7 @@ namespace AxaptaObjectWrapper
 		/// <summary>
 		/// The parser never sets inheritance; it changes only through the Inheritance setter.
 		/// </summary>
-		private Inheritance m_tInheritance = Inheritance.UnSpecified;
+		private Inheritance m_tInheritance = Inheritance.Unspecified;
 		private XppParam m_clsMethod = null;
 		private XppParam[] m_arParameters = null;
 

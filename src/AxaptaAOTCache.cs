@@ -337,12 +337,12 @@ namespace AxaptaObjectWrapper
             // With no resolver, loading does not fetch any external DTD or entity that the file
             // refers to.
             m_clXMLCache.XmlResolver = null;
-            // Load runs outside the try below, so a file that is not well-formed XML raises to the
-            // caller instead of reaching the delete-and-recreate path.
-            m_clXMLCache.Load(m_strCacheFileName);
 
             try
             {
+                // Load runs inside the try, so a file that is not well-formed XML reaches the
+                // delete-and-recreate path below.
+                m_clXMLCache.Load(m_strCacheFileName);
                 xmlNodeDoc = m_clXMLCache.DocumentElement;
 
                 // Get handles to Child Nodes

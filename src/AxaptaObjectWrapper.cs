@@ -339,7 +339,7 @@ namespace AxaptaObjectWrapper
 		tvNodeType m_tXppObjectType;
 		DTE2 m_clsDTE;
 
-		public void Execute(Object Application, int hwndOwner, ref Object[] ContextParams, ref Object[] CustomParams, ref wizardResult retval)
+		public void Execute(Object Application, IntPtr hwndOwner, ref Object[] ContextParams, ref Object[] CustomParams, ref wizardResult retval)
 		{
 			DialogResult doWork = DialogResult.Cancel;
 

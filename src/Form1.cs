@@ -278,10 +278,6 @@ namespace AxaptaObjectWrapper
                         }
                         break;
                 };
-
-                // This runs after the switch on every leaf selection, so the file name always ends
-                // up as the node text plus ".cs", whatever the switch set.
-                this.textBoxClassFile.Text = e.Node.Text + ".cs";
             }
 
             this.CheckEnableFinish();
