@@ -27,8 +27,8 @@ namespace AxaptaObjectWrapper
         private static readonly string[] m_arstrXppPrimitives = { "void", "str", "int", "int64", "real", "date", "utcdatetime", "boolean", "guid", "anytype", "container" };
         private static readonly string[] m_arstrCsPrimitives = { "void", "string", "int", "long", "decimal", "DateTime", "DateTime", "bool", "Guid", "object", "AxaptaContainer" };
         private static readonly Types[] m_artPrimitiveTypes = { Types.Void, Types.String, Types.Integer, Types.Int64, Types.Real, Types.Date, Types.UtcDateTime, Types.Enum, Types.Guid, Types.AnyType, Types.Container };
-        // The .NET types behind the C# keywords, which CodeDom would otherwise escape as names
-        private static readonly Type[] m_artCsPrimitives = { typeof(void), typeof(string), typeof(int), typeof(long), typeof(decimal), typeof(DateTime), typeof(DateTime), typeof(bool), typeof(Guid), typeof(object) };
+        // The .NET types behind those C# types that are keywords, which CodeDom would escape as names
+        private static readonly Type[] m_artCsKeywords = { typeof(void), typeof(string), typeof(int), typeof(long), typeof(decimal), null, null, typeof(bool), null, typeof(object), null };
 
         private static readonly CodeGeneratorOptions m_clsGeneratorOptions = new CodeGeneratorOptions { BracingStyle = "C" };
 
@@ -432,7 +432,7 @@ namespace AxaptaObjectWrapper
         {
             int iPrimitive = Array.IndexOf(m_arstrCsPrimitives, strCsTypeName);
 
-            return (iPrimitive >= 0 && iPrimitive < m_artCsPrimitives.Length) ? new CodeTypeReference(m_artCsPrimitives[iPrimitive]) : new CodeTypeReference(strCsTypeName);
+            return (iPrimitive >= 0 && m_artCsKeywords[iPrimitive] != null) ? new CodeTypeReference(m_artCsKeywords[iPrimitive]) : new CodeTypeReference(strCsTypeName);
         }
 
         private static CodeStatement Snippet(string strFormat, params object[] args)

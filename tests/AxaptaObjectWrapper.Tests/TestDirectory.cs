@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 using EnvDTE80;
@@ -31,6 +33,11 @@ namespace AxaptaObjectWrapper.Tests
 
         public void Dispose()
         {
+            // A form a test left open must not answer for the next test's dialogs.
+            foreach (Form clsForm in new List<Form>(Application.OpenForms.Cast<Form>()))
+            {
+                clsForm.Dispose();
+            }
             Environment.CurrentDirectory = m_strPreviousDirectory;
             Directory.Delete(m_strDirectory, true);
         }
@@ -84,7 +91,15 @@ namespace AxaptaObjectWrapper.Tests
                     if (clsForm.Visible && (clsForm.Name == strNameOrText || clsForm.Text == strNameOrText))
                     {
                         clsTimer.Stop();
-                        action(clsForm);
+                        try
+                        {
+                            action(clsForm);
+                        }
+                        catch (Exception)
+                        {
+                            // Ends a dialog the action could not finish, so the test fails instead of hanging.
+                            clsForm.DialogResult = DialogResult.Abort;
+                        }
                         return;
                     }
                 }
