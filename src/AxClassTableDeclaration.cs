@@ -240,15 +240,12 @@ namespace AxaptaObjectWrapper
         /// </summary>
         private AxaptaTreeNodeAdapter FindObjectNode()
         {
-            AxaptaTreeNodeAdapter clsObjectNode = null;
+            AxaptaTreeNodeAdapter clsSectionNode = m_clsBlockParameters.IsLoggedOn ? GetSectionNode(m_tXppObjectType) : null;
+            AxaptaTreeNodeAdapter clsObjectNode = (clsSectionNode == null) ? null : clsSectionNode.AotFindChild(m_strXppObjectName);
 
-            if (m_clsBlockParameters.IsLoggedOn && GetSectionNode(m_tXppObjectType) != null)
+            if (clsObjectNode != null)
             {
-                clsObjectNode = GetSectionNode(m_tXppObjectType).AotFindChild(m_strXppObjectName);
-                if (clsObjectNode != null)
-                {
-                    m_strXppObjectName = clsObjectNode.AotName();
-                }
+                m_strXppObjectName = clsObjectNode.AotName();
             }
             return clsObjectNode;
         }
