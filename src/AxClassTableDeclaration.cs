@@ -344,6 +344,10 @@ namespace AxaptaObjectWrapper
         private XppParam ResolveWrapper(string strName, string strAotName, int iTypeId, tvNodeType tXppObjectType, ParamDirection tParamDirection)
         {
             XppParam clsParam;
+            bool fWrapped;
+            Types tType = Types.Record;
+            ParamType tWrapperType = ParamType.TableWrapper;
+            string strPlainType = m_strAxaptaRecord;
             string strWrapperName = GetRegisteredWrapperName(tXppObjectType, strAotName);
 
             if (String.IsNullOrEmpty(strWrapperName) && m_iCurrentRecursionLevel < m_clsBlockParameters.MaxRecursion)
@@ -358,21 +362,18 @@ namespace AxaptaObjectWrapper
             switch (tXppObjectType)
             {
                 case tvNodeType.Enum:
-                    clsParam = String.IsNullOrEmpty(strWrapperName)
-                        ? new XppParam(strName, "int", Types.Enum, iTypeId, ParamType.Simple, tParamDirection, false)
-                        : new XppParam(strName, strWrapperName, Types.Enum, iTypeId, ParamType.EnumWrapper, tParamDirection, false);
+                    tType = Types.Enum;
+                    tWrapperType = ParamType.EnumWrapper;
+                    strPlainType = "int";
                     break;
                 case tvNodeType.Class:
-                    clsParam = String.IsNullOrEmpty(strWrapperName)
-                        ? new XppParam(strName, m_strAxaptaObject, Types.Class, iTypeId, ParamType.Simple, tParamDirection, false)
-                        : new XppParam(strName, strWrapperName, Types.Class, iTypeId, ParamType.ClassWrapper, tParamDirection, false);
-                    break;
-                default:
-                    clsParam = String.IsNullOrEmpty(strWrapperName)
-                        ? new XppParam(strName, m_strAxaptaRecord, Types.Record, iTypeId, ParamType.Simple, tParamDirection, false)
-                        : new XppParam(strName, strWrapperName, Types.Record, iTypeId, ParamType.TableWrapper, tParamDirection, false);
+                    tType = Types.Class;
+                    tWrapperType = ParamType.ClassWrapper;
+                    strPlainType = m_strAxaptaObject;
                     break;
             }
+            fWrapped = !String.IsNullOrEmpty(strWrapperName);
+            clsParam = new XppParam(strName, fWrapped ? strWrapperName : strPlainType, tType, iTypeId, fWrapped ? tWrapperType : ParamType.Simple, tParamDirection, false);
             return clsParam;
         }
 
