@@ -65,7 +65,7 @@ namespace AxaptaObjectWrapper
             }
             else
             {
-                MessageBox.Show("Logon to the Microsoft Dynamics AX object server failed. Check the connection parameters.", "Logon failed", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Logon to the object server failed. Check the connection parameters.", "Logon failed", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

@@ -15,7 +15,7 @@ namespace AxaptaObjectWrapper.Tests
     /// </summary>
     public class GeneratorTests : TestDirectory
     {
-        // The shape of the Business Connector types the wrappers call, to compile them against
+        // The shape of the ERP client types the wrappers call, to compile them against
         private const string m_strBusinessConnector = @"namespace Microsoft.Dynamics.BusinessConnectorNet {
             public class AxaptaContainer { }
             public class AxaptaObject { public object Call(string m, params object[] a) { return null; } }
