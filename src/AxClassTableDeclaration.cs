@@ -386,15 +386,16 @@ namespace AxaptaObjectWrapper
             object[] args = { strXppType };
             int iTypeId = (int)m_clsBlockParameters.AxaptaAdapter.CallStaticClassMethod("Global", "extendedTypeName2Id", args);
             DictTypeElement clsDictType = (iTypeId == 0) ? null : m_clsBlockParameters.DictTypeCache.FindNode(iTypeId);
+            int iPrimitive = (clsDictType == null) ? -1 : Array.IndexOf(m_artPrimitiveTypes, clsDictType.BaseType);
 
             if (clsDictType != null && clsDictType.BaseType == Types.Enum)
             {
                 object[] argsEnum = { clsDictType.EnumID };
                 clsParam = ResolveType(strName, (string)m_clsBlockParameters.AxaptaAdapter.CallStaticClassMethod("Global", "enumId2Name", argsEnum), tParamDirection);
             }
-            else if (clsDictType != null && Array.IndexOf(m_artPrimitiveTypes, clsDictType.BaseType) >= 0)
+            else if (iPrimitive >= 0)
             {
-                clsParam = ResolveType(strName, m_arstrXppPrimitives[Array.IndexOf(m_artPrimitiveTypes, clsDictType.BaseType)], tParamDirection);
+                clsParam = ResolveType(strName, m_arstrXppPrimitives[iPrimitive], tParamDirection);
             }
             else
             {
