@@ -227,7 +227,12 @@ namespace AxaptaObjectWrapper
                     break;
             }
 
-            // This must follow the switch so the cache wraps the adapter just created.
+            // This must follow the switch so the cache wraps the adapter just created. The cache
+            // of an earlier adapter is disposed first.
+            if (m_clsDictTypeCache != null)
+            {
+                m_clsDictTypeCache.Dispose();
+            }
             m_clsDictTypeCache = new DictTypeCache(m_clsAxaptaAdapter);
 
             return true;
@@ -247,6 +252,13 @@ namespace AxaptaObjectWrapper
             {
                 if (!string.IsNullOrEmpty(m_clsConnectionParams.ObjectServer))
                 {
+                    // A session already open is logged off first, so its cached nodes are
+                    // released before they are replaced.
+                    if (m_fIsLoggedOn)
+                    {
+                        Logoff();
+                    }
+
                     // The method chosen here must match the one used in InitAxFactory, since both
                     // read the same WizConnectionMethod.
                     if (m_clsConnectionParams.WizConnectionMethod == WizConnMethod.Ax4_0_DotNet)

@@ -712,9 +712,9 @@ namespace AxaptaObjectWrapper
 
         public override string ToString()
         {
-            // m_clsMethod is set only by the method constructor, so this needs a method
-            // declaration, not a class declaration.
-            return m_clsMethod.Name;
+            // m_clsMethod is set only by the method constructor; a class declaration gives its
+            // class name, and a disposed declaration an empty string.
+            return (m_clsMethod != null) ? m_clsMethod.Name : (m_strXppClassName ?? "");
         }
 
         public string GetMethodDeclarationString()

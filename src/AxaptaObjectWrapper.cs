@@ -2,6 +2,8 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using System.CodeDom;
 using System.CodeDom.Compiler;
 using System.Xml;
@@ -72,7 +74,10 @@ namespace AxaptaObjectWrapper
 			bool retVal = false;
 
 			if (m_clXMLConnection != null)
+			{
 				m_clXMLConnection.Save(m_strConnectionFileName);
+				retVal = true;
+			}
 			return retVal;
 		}
 
@@ -131,10 +136,32 @@ namespace AxaptaObjectWrapper
 			get { return GetStringElementValue(m_strDomainElementName); }
 		}
 
+		/// <summary>
+		/// Kept in the file encrypted for the current Windows user (DPAPI), never in plain text. A
+		/// value saved in plain text before is read as it stands.
+		/// </summary>
 		public String Password
 		{
-			set { SetStringElementValue(m_strPasswordElementName, value); }
-			get { return GetStringElementValue(m_strPasswordElementName); }
+			set
+			{
+				byte[] arbProtected = ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser);
+				SetStringElementValue(m_strPasswordElementName, Convert.ToBase64String(arbProtected));
+			}
+			get
+			{
+				String retVal = GetStringElementValue(m_strPasswordElementName);
+				try
+				{
+					retVal = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(retVal), null, DataProtectionScope.CurrentUser));
+				}
+				catch (FormatException)
+				{
+				}
+				catch (CryptographicException)
+				{
+				}
+				return retVal;
+			}
 		}
 
 		public String ServerManager
@@ -345,48 +372,54 @@ namespace AxaptaObjectWrapper
 
 			m_clsDTE = (DTE2)Application;
 
-			bool fInitialOK = InitBlockParameters();
-			if (! fInitialOK)
-				doWork = DialogResult.Cancel;
-			else
+			try
 			{
-				doWork = DriveWizardUI();
-				if (doWork == DialogResult.OK)
-					DoWrap();
-			}
+				bool fInitialOK = InitBlockParameters();
+				if (! fInitialOK)
+					doWork = DialogResult.Cancel;
+				else
+				{
+					doWork = DriveWizardUI();
+					if (doWork == DialogResult.OK && ! DoWrap())
+						doWork = DialogResult.Abort;
+				}
 
-			// Abort maps to failure and OK to success. The other listed results map to cancel.
-			// Unlisted results leave retval as the caller passed it.
-			switch (doWork)
+				// Abort maps to failure and OK to success. The other listed results map to cancel.
+				// Unlisted results leave retval as the caller passed it.
+				switch (doWork)
+				{
+					case DialogResult.Abort:
+						retval = wizardResult.wizardResultFailure;
+						break;
+
+					case DialogResult.Cancel:
+						retval = wizardResult.wizardResultCancel;
+						break;
+
+					case DialogResult.None:
+					case DialogResult.Ignore:
+					case DialogResult.No:
+						retval = wizardResult.wizardResultCancel;
+						break;
+
+					case DialogResult.OK:
+						retval = wizardResult.wizardResultSuccess;
+						break;
+				}
+			}
+			finally
 			{
-				case DialogResult.Abort:
-					retval = wizardResult.wizardResultFailure;
-					break;
+				// The block parameters are disposed after every run, also when generation throws.
+				// The next Execute builds new ones from the connection file.
+				if (m_clsBlockParameters != null)
+				{
+					m_clsBlockParameters.Dispose();
+					m_clsBlockParameters = null;
+				}
 
-				case DialogResult.Cancel:
-					retval = wizardResult.wizardResultCancel;
-					break;
-
-				case DialogResult.None:
-				case DialogResult.Ignore:
-				case DialogResult.No:
-					retval = wizardResult.wizardResultCancel;
-					break;
-
-				case DialogResult.OK:
-					retval = wizardResult.wizardResultSuccess;
-					break;
+				if (m_clsDTE != null)
+					m_clsDTE = null;
 			}
-			// The block parameters are disposed after every run. The next Execute builds new ones
-			// from the connection file.
-			if (m_clsBlockParameters != null)
-			{
-				m_clsBlockParameters.Dispose();
-				m_clsBlockParameters = null;
-			}
-
-			if (m_clsDTE != null)
-				m_clsDTE = null;
 		}
 
 		bool InitBlockParameters()
@@ -402,7 +435,10 @@ namespace AxaptaObjectWrapper
 
 			Array clsArrayProj = (Array)m_clsDTE.ActiveSolutionProjects;
 			// Uses the first active project, so Execute needs a project selected in Solution
-			// Explorer. The folder keeps its trailing backslash.
+			// Explorer; with none it ends without running the wizard. The folder keeps its
+			// trailing backslash.
+			if (clsArrayProj.Length == 0)
+				return retVal;
 			Project clsProj = (Project)clsArrayProj.GetValue(0);
 			strActiveProjFolder = clsProj.FullName.Substring(0, 1 + clsProj.FullName.LastIndexOf('\\'));
 			clsTypeMapper = new WrappedTypeMapper(strActiveProjFolder, m_clsDTE);
@@ -415,7 +451,7 @@ namespace AxaptaObjectWrapper
 		/// <summary>
 		/// Form0 sets up the connection and Form1 picks the object. Form2 picks members for classes
 		/// and tables only. Exceptions are shown in a message box instead of reaching Visual
-		/// Studio.
+		/// Studio, and end the run as a failure.
 		/// </summary>
 		DialogResult DriveWizardUI()
 		{
@@ -423,31 +459,37 @@ namespace AxaptaObjectWrapper
 
 			try
 			{
-				Form0 frmIniEngineClass = new Form0(m_clsBlockParameters);
-				dlgResult = frmIniEngineClass.ShowDialog();
+				using (Form0 frmIniEngineClass = new Form0(m_clsBlockParameters))
+				{
+					dlgResult = frmIniEngineClass.ShowDialog();
+				}
 				if (dlgResult == DialogResult.OK)
 				{
-					Form1 frmSelect = new Form1(m_clsBlockParameters);
-					dlgResult = frmSelect.ShowDialog();
-					if (dlgResult == DialogResult.OK)
+					using (Form1 frmSelect = new Form1(m_clsBlockParameters))
 					{
-						m_strXppObjectName = frmSelect.OutXppObjectName;
-						m_strCsClassName = frmSelect.OutCsClassName;
-						m_strCsProjectFileName = frmSelect.OutCsFileName;
-						m_tXppObjectType = frmSelect.OutXppObjectType;
-						if (frmSelect.OutXppObjectType == tvNodeType.Class || frmSelect.OutXppObjectType == tvNodeType.Table)
+						dlgResult = frmSelect.ShowDialog();
+						if (dlgResult == DialogResult.OK)
 						{
-							Form2 frmSelVars = new Form2(m_strCsClassName, m_strCsProjectFileName, m_strXppObjectName, m_tXppObjectType, m_clsBlockParameters);
-							dlgResult = frmSelVars.ShowDialog();
-							if (dlgResult == DialogResult.OK)
-								m_clsAxClassTableDeclaration = frmSelVars.TableClassDeclaration;
-						}
-						else
-						{
-							// Other object kinds skip member selection and take their declaration
-							// straight from the cache.
-							m_clsAxClassTableDeclaration = m_clsBlockParameters.ClassTableDeclCache.CreateRetrieveEntry(m_strXppObjectName, m_strCsClassName, 
-								m_strCsProjectFileName, m_tXppObjectType, null, 0, true, m_clsBlockParameters);
+							m_strXppObjectName = frmSelect.OutXppObjectName;
+							m_strCsClassName = frmSelect.OutCsClassName;
+							m_strCsProjectFileName = frmSelect.OutCsFileName;
+							m_tXppObjectType = frmSelect.OutXppObjectType;
+							if (frmSelect.OutXppObjectType == tvNodeType.Class || frmSelect.OutXppObjectType == tvNodeType.Table)
+							{
+								using (Form2 frmSelVars = new Form2(m_strCsClassName, m_strCsProjectFileName, m_strXppObjectName, m_tXppObjectType, m_clsBlockParameters))
+								{
+									dlgResult = frmSelVars.ShowDialog();
+									if (dlgResult == DialogResult.OK)
+										m_clsAxClassTableDeclaration = frmSelVars.TableClassDeclaration;
+								}
+							}
+							else
+							{
+								// Other object kinds skip member selection and take their declaration
+								// straight from the cache.
+								m_clsAxClassTableDeclaration = m_clsBlockParameters.ClassTableDeclCache.CreateRetrieveEntry(m_strXppObjectName, m_strCsClassName, 
+									m_strCsProjectFileName, m_tXppObjectType, null, 0, true, m_clsBlockParameters);
+							}
 						}
 					}
 				}
@@ -455,6 +497,7 @@ namespace AxaptaObjectWrapper
 			catch (Exception wizEx)
 			{
 				MessageBox.Show(wizEx.ToString(), "Exception generating wrapper");
+				dlgResult = DialogResult.Abort;
 			}
 			return dlgResult;
 		}
@@ -472,7 +515,7 @@ namespace AxaptaObjectWrapper
 				m_clsDTE.ExecuteCommand("Edit.FormatDocument", "");
 				m_clsBlockParameters.EnumProjectItem = null;
 			}
-			return true;
+			return retVal;
 		}
 	}
 

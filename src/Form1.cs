@@ -120,6 +120,8 @@ namespace AxaptaObjectWrapper
             var clsIconType = (Icon)Resources.ResourceManager.GetObject("Icon_Type");
 
 			this.m_ImageList = new ImageList();
+			// Position 0 stands for tvNodeType.Unspecified, which no node shows.
+			this.m_ImageList.Images.Add(new Bitmap(1, 1));
 			this.m_ImageList.Images.Add(clsIconAot);
 			this.m_ImageList.Images.Add(clsIconDict);
 			this.m_ImageList.Images.Add(clsIconTables);
@@ -654,8 +656,13 @@ namespace AxaptaObjectWrapper
 
 		private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			// A form closed during the refresh only disposes the cache that the worker has let go.
+			if (!this.Visible)
+			{
+				this.Form1_Closing(this, null);
+			}
 			// Because this operation updates the UI elements, execute the sequence only if we're still in the non-modal (non-InvokeRequired) context.
-			if (!this.InvokeRequired)
+			else if (!this.InvokeRequired)
 			{
 				this.progressBarText.Text = "";
 				// Resetting the bar before repopulating means the next refresh starts from zero;
@@ -681,11 +688,16 @@ namespace AxaptaObjectWrapper
 
         /// <summary>
         /// The cache is disposed and cleared on close, so it must not be used once the form is
-        /// closing.
+        /// closing. A refresh still running is cancelled instead, and the cache is disposed when
+        /// the worker has completed.
         /// </summary>
         private void Form1_Closing(object sender, FormClosingEventArgs e)
 		{
-			if (this.m_clsAOTCache != null)
+			if (this.backgroundWorker1.IsBusy)
+			{
+				this.backgroundWorker1.CancelAsync();
+			}
+			else if (this.m_clsAOTCache != null)
 			{
 				this.m_clsAOTCache.Dispose();
 				this.m_clsAOTCache = null;

@@ -39,6 +39,7 @@ namespace AxaptaObjectWrapper.Tests
             clsConnectionParams.Configuration = "Test";
             clsConnectionParams.ServerManager = "aos01";
             clsConnectionParams.SaveConnectionParams();
+            Assert.DoesNotContain("secret", File.ReadAllText(m_strFile));
 
             clsConnectionParams = new AxaptaConnectionParameters();
             clsConnectionParams.InitConnectionParams();

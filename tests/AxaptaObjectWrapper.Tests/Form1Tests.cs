@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 
 using Xunit;
@@ -146,6 +148,26 @@ namespace AxaptaObjectWrapper.Tests
             Assert.True(File.Exists("AxaptaAOTDataCache.xml"));
             Assert.Equal(new[] { "Common", "SampleLine", "SampleTable" }, Texts(Node("AOT", "Data Dictionary", "Tables")));
             Assert.Equal(new[] { "NoYes", "SampleStatus" }, Texts(Node("AOT", "Data Dictionary", "Base Enumerations")));
+        }
+
+        [Fact]
+        public void Closing_DuringARefresh_LetsTheRefreshEndWithoutAnError()
+        {
+            Exception exThrown = null;
+            ThreadExceptionEventHandler onThreadException = delegate(object sender, ThreadExceptionEventArgs e) { exThrown = e.Exception; };
+            BackgroundWorker clsWorker = (BackgroundWorker)typeof(Form1).GetField("backgroundWorker1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_frmSelect);
+
+            Application.ThreadException += onThreadException;
+            Find<Button>(m_frmSelect, "RefreshAOT").PerformClick();
+            m_frmSelect.Close();
+            for (DateTime dtEnd = DateTime.Now.AddSeconds(20); clsWorker.IsBusy && DateTime.Now < dtEnd; )
+            {
+                Application.DoEvents();
+            }
+            Application.ThreadException -= onThreadException;
+
+            Assert.False(clsWorker.IsBusy);
+            Assert.Null(exThrown);
         }
     }
 }

@@ -83,6 +83,27 @@ namespace AxaptaObjectWrapper.Tests
         }
 
         [Fact]
+        public void Execute_ReportsFailure_WhenAFormThrowsOrThePickedObjectIsGone()
+        {
+            // A cache file without its sections makes Form1 throw as it loads.
+            File.WriteAllText("AxaptaAOTDataCache.xml", "<AOTCache />");
+            WhenOpen("Form0", delegate(Form frmConnection)
+            {
+                Find<TextBox>(frmConnection, "textBoxObjectServer").Text = SampleAot;
+                Find<Button>(frmConnection, "buttonfinish").PerformClick();
+            });
+            WhenOpen("Exception generating wrapper", delegate(Form frmMessage) { frmMessage.Close(); });
+            Assert.Equal(wizardResult.wizardResultFailure, Execute());
+
+            // The cache still lists an enum that the AOT no longer holds.
+            LogOnAndPick("OldStatus");
+            File.WriteAllText("AxaptaAOTDataCache.xml", "<AOTCache><MetaData/><Classes/><Tables/>"
+                + "<Enumerations><Enumeration Name='OldStatus'/></Enumerations><Jobs/></AOTCache>");
+            Assert.Equal(wizardResult.wizardResultFailure, Execute());
+            Assert.False(File.Exists("AxDynamicsEnums.cs"));
+        }
+
+        [Fact]
         public void Execute_CancelledInForm0_ReturnsCancel()
         {
             WhenOpen("Form0", delegate(Form frmConnection) { Find<Button>(frmConnection, "buttoncancel").PerformClick(); });
