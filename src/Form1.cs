@@ -163,15 +163,13 @@ namespace AxaptaObjectWrapper
             var clsRootClassList = new TreeNode(this.GetNameOfNodeType(tvNodeType.ClassList));
             var clsRootJobList = new TreeNode(this.GetNameOfNodeType(tvNodeType.JobList));
 
-			// Root nodes use literal image indexes here and enum values for the selected image, so
-			// the two agree only if the tvNodeType numbering matches these literals.
-			clsRootAOT.ImageIndex = 1;
+			clsRootAOT.ImageIndex = (int)tvNodeType.AOT;
 			clsRootAOT.SelectedImageIndex = (int)tvNodeType.AOT;
             clsRootAOT.ToolTipText = "AOT - This is tree has similar structure to the AOT in Axapta";
-			clsRootDataDict.ImageIndex = 2;
+			clsRootDataDict.ImageIndex = (int)tvNodeType.DataDict;
 			clsRootDataDict.SelectedImageIndex = (int)tvNodeType.DataDict;
             clsRootDataDict.ToolTipText = "Data Dictionary - Contains definitions of Tables, enumerations, and extended data types";
-            clsRootTableList.ImageIndex = 3;
+            clsRootTableList.ImageIndex = (int)tvNodeType.TableList;
             clsRootTableList.SelectedImageIndex = (int)tvNodeType.TableList;
             clsRootTableList.ToolTipText = "Tables - Select the table you want to create a wrapper for";
             clsRootEnumList.ImageIndex = (int)tvNodeType.EnumList;
@@ -541,9 +539,9 @@ namespace AxaptaObjectWrapper
             bool blnMoveSelection = false;
             TreeNode clsThisNode, clsParentNode, clsSiblingNode;
 
-            // Character 8 is backspace; it removes the last typed letter and then searches again
-            // with the shorter prefix.
-            if (e.KeyChar == 8)
+            // Backspace removes the last typed letter and then searches again with the shorter
+            // prefix.
+            if (e.KeyChar == (char)Keys.Back)
             {
                 if (String.IsNullOrEmpty(this.m_strKeysPressed) == false)
                 {
