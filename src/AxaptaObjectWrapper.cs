@@ -200,7 +200,6 @@ namespace AxaptaObjectWrapper
 			bool retVal = false;
 
 			m_clXMLConnection = new XmlDocument();
-			m_clXMLConnection = new XmlDocument();
 			m_clXMLConnection.CreateXmlDeclaration("1.0", "UTF-8", null);
 			XmlNode xmlRoot = m_clXMLConnection.CreateElement(m_strDocElementName);
 			m_clXMLConnection.AppendChild(xmlRoot);

@@ -33,9 +33,6 @@ namespace AxaptaObjectWrapper
             m_iTypeId = iTypeId;
             m_tParamType = tParamType;
             m_tParamDirection = tParamDirection;
-            // The false assignment is overwritten at once, so the optional flag always equals the
-            // fParamOptional argument.
-            m_fParamOptional = false;
             m_fParamOptional = fParamOptional;
         }
         
