@@ -370,12 +370,10 @@ namespace AxaptaObjectWrapper
         private bool PopulateCacheElements()
         {
             int iNodesToEnum;
-            bool fOleInitialized = false;
+            bool fLoggedOn = false;
             bool fReturn = false;
             IAxaptaAdapter clsAxaptaAdapter = null;
             AxaptaObjectModelFactory clsAxaptaFactory = null;
-
-            System.DateTime dtDateStart = DateTime.Now;
 
             //
             // Create/Logon to AxaptaObject
@@ -399,14 +397,14 @@ namespace AxaptaObjectWrapper
             }
             // Set after the logon switch. The flag is the only thing that decides whether Logoff
             // runs at cleanup.
-            fOleInitialized = true;
+            fLoggedOn = true;
 
             //
             //  Get AOT Root and find all official data
             AxaptaTreeNodeAdapter clsAOTRoot = new AxaptaTreeNodeAdapter(clsAxaptaAdapter);
             AxaptaTreeNodeAdapter clsAOTNode = null;
             AxaptaTreeNodeAdapter clsAOTSystemDocRoot = null;
-            AxaptaTreeNodeAdapter clsAOTTempNode = null;
+            AxaptaTreeNodeAdapter clsAOTDataDict = null;
 
             //
             // Get number of nodes we need to enum; for update (+-) on the progress bar
@@ -470,8 +468,8 @@ namespace AxaptaObjectWrapper
             clsAOTNode = null;
 
             // Enumerate Tables
-            clsAOTTempNode = clsAOTRoot.AotFindChild(m_strDataDictAot);
-            clsAOTNode = clsAOTTempNode.AotFindChild(m_strTablesAot);
+            clsAOTDataDict = clsAOTRoot.AotFindChild(m_strDataDictAot);
+            clsAOTNode = clsAOTDataDict.AotFindChild(m_strTablesAot);
             System.Diagnostics.Debugger.Log(0, "Enumerate Tables", "Begin");
             fReturn = this.EnumerateAOTNode(clsAOTNode, m_XMLTables, m_strTableElementName);
             System.Diagnostics.Debugger.Log(0, "Enumerate Tables", "End");
@@ -505,7 +503,7 @@ namespace AxaptaObjectWrapper
             }
 
             // Enumerate BaseEnums
-            clsAOTNode = clsAOTTempNode.AotFindChild(m_strBaseEnumsAot);
+            clsAOTNode = clsAOTDataDict.AotFindChild(m_strBaseEnumsAot);
             System.Diagnostics.Debugger.Log(0, "Enumerate Enums", "Begin");
             fReturn = this.EnumerateAOTNode(clsAOTNode, m_XMLEnumerations, m_strEnumerationElementName);
             System.Diagnostics.Debugger.Log(0, "Enumerate Enums", "End");
@@ -539,10 +537,10 @@ namespace AxaptaObjectWrapper
                 clsAOTNode.TreeNodeRelease();
                 clsAOTNode = null;
             }
-            if (clsAOTTempNode != null)
+            if (clsAOTDataDict != null)
             {
-                clsAOTTempNode.TreeNodeRelease();
-                clsAOTTempNode = null;
+                clsAOTDataDict.TreeNodeRelease();
+                clsAOTDataDict = null;
             }
             if (clsAOTSystemDocRoot != null)
             {
@@ -554,15 +552,13 @@ namespace AxaptaObjectWrapper
                 clsAOTRoot.TreeNodeRelease();
                 clsAOTRoot = null;
             }
-            if (fOleInitialized)
+            if (fLoggedOn)
             {
                 clsAxaptaAdapter.Logoff();
             }
             ((IDisposable)clsAxaptaAdapter).Dispose();
             clsAxaptaAdapter = null;
             clsAxaptaFactory = null;
-
-            TimeSpan elapsedTime = DateTime.Now - dtDateStart;
 
             System.Diagnostics.Debugger.Log(0, "PopulateCacheElements", "Returning success");
             return fReturn;
@@ -651,19 +647,19 @@ namespace AxaptaObjectWrapper
         {
             int iReturnCount = 0;
             // Data Members
-            AxaptaTreeNodeAdapter clsTreeNode = null;
-            AxaptaTreeNodeAdapter clsTreeNodeSystem = null;
+            AxaptaTreeNodeAdapter clsTreeNodeDataDict = null;
+            AxaptaTreeNodeAdapter clsTreeNodeSection = null;
             AxaptaTreeNodeAdapter clsTreeNodeKernel = null;
 
             // Classes
-            clsTreeNodeSystem = clsTreeNodeRoot.AotFindChild(m_strClassesAot);
-            iReturnCount = clsTreeNodeSystem.AotChildNodeCount();
-            clsTreeNodeSystem.TreeNodeRelease();
+            clsTreeNodeSection = clsTreeNodeRoot.AotFindChild(m_strClassesAot);
+            iReturnCount = clsTreeNodeSection.AotChildNodeCount();
+            clsTreeNodeSection.TreeNodeRelease();
 
             // Jobs
-            clsTreeNodeSystem = clsTreeNodeRoot.AotFindChild(m_strJobsAot);
-            iReturnCount += clsTreeNodeSystem.AotChildNodeCount();
-            clsTreeNodeSystem.TreeNodeRelease();
+            clsTreeNodeSection = clsTreeNodeRoot.AotFindChild(m_strJobsAot);
+            iReturnCount += clsTreeNodeSection.AotChildNodeCount();
+            clsTreeNodeSection.TreeNodeRelease();
 
             clsTreeNodeKernel = clsTreeNodeRoot.AotFindChild(m_strSysDocumentation);
             // The System Documentation node is kept until the end and released in the cleanup
@@ -671,36 +667,36 @@ namespace AxaptaObjectWrapper
             if (null != clsTreeNodeKernel)
             {
                 // Classes
-                clsTreeNodeSystem = clsTreeNodeKernel.AotFindChild(m_strClassesAot);
-                if (null != clsTreeNodeSystem)
+                clsTreeNodeSection = clsTreeNodeKernel.AotFindChild(m_strClassesAot);
+                if (null != clsTreeNodeSection)
                 {
-                    iReturnCount += clsTreeNodeSystem.AotChildNodeCount();
-                    clsTreeNodeSystem.TreeNodeRelease();
+                    iReturnCount += clsTreeNodeSection.AotChildNodeCount();
+                    clsTreeNodeSection.TreeNodeRelease();
                 }
 
                 // Tables
-                clsTreeNodeSystem = clsTreeNodeKernel.AotFindChild(m_strTablesAot);
-                if (null != clsTreeNodeSystem)
+                clsTreeNodeSection = clsTreeNodeKernel.AotFindChild(m_strTablesAot);
+                if (null != clsTreeNodeSection)
                 {
-                    iReturnCount += clsTreeNodeSystem.AotChildNodeCount();
-                    clsTreeNodeSystem.TreeNodeRelease();
+                    iReturnCount += clsTreeNodeSection.AotChildNodeCount();
+                    clsTreeNodeSection.TreeNodeRelease();
                 }
             }
 
             // DataDictionary
-            clsTreeNode = clsTreeNodeRoot.AotFindChild(m_strDataDictAot);
+            clsTreeNodeDataDict = clsTreeNodeRoot.AotFindChild(m_strDataDictAot);
 
             // Tables
-            clsTreeNodeSystem = clsTreeNode.AotFindChild(m_strTablesAot);
-            iReturnCount += clsTreeNodeSystem.AotChildNodeCount();
-            clsTreeNodeSystem.TreeNodeRelease();
+            clsTreeNodeSection = clsTreeNodeDataDict.AotFindChild(m_strTablesAot);
+            iReturnCount += clsTreeNodeSection.AotChildNodeCount();
+            clsTreeNodeSection.TreeNodeRelease();
 
             // BaseEnums
-            clsTreeNodeSystem = clsTreeNode.AotFindChild(m_strBaseEnumsAot);
-            iReturnCount += clsTreeNodeSystem.AotChildNodeCount();
-            if (null != clsTreeNodeSystem)
+            clsTreeNodeSection = clsTreeNodeDataDict.AotFindChild(m_strBaseEnumsAot);
+            iReturnCount += clsTreeNodeSection.AotChildNodeCount();
+            if (null != clsTreeNodeSection)
             {
-                clsTreeNodeSystem.TreeNodeRelease();
+                clsTreeNodeSection.TreeNodeRelease();
             }
 
             // Cleanup
@@ -709,10 +705,10 @@ namespace AxaptaObjectWrapper
                 clsTreeNodeKernel.TreeNodeRelease();
                 clsTreeNodeKernel = null;
             }
-            if (null != clsTreeNode)
+            if (null != clsTreeNodeDataDict)
             {
-                clsTreeNode.TreeNodeRelease();
-                clsTreeNode = null;
+                clsTreeNodeDataDict.TreeNodeRelease();
+                clsTreeNodeDataDict = null;
             }
 
             return iReturnCount;
