@@ -153,7 +153,7 @@ namespace AxaptaObjectWrapper
    			Visibility tVisibility = Visibility.Unspecified;
 			MethodType tMethodType = MethodType.Unspecified;
 			ArrayList arclsModifiers = new ArrayList();
-			Modifier[] arclsETModifierss = null;
+			Modifier[] arclsETModifiers = null;
 			RunOn tRunOn = RunOn.Unspecified;
 			XppParam clsMethod = null;
 			XppParam clsParam = null;
@@ -342,7 +342,7 @@ namespace AxaptaObjectWrapper
 					// Modifier must stay in this namespace and assembly. A null type makes ToArray
 					// throw.
 					Type tModType = Type.GetType("AxaptaObjectWrapper.Modifier");
-					arclsETModifierss = (Modifier[]) arclsModifiers.ToArray(tModType);
+					arclsETModifiers = (Modifier[]) arclsModifiers.ToArray(tModType);
 				}
 
 
@@ -350,17 +350,17 @@ namespace AxaptaObjectWrapper
 				{
 					// The same rule applies to XppParam: moving or renaming it makes this lookup
 					// return null.
-					Type tModType = Type.GetType("AxaptaObjectWrapper.XppParam");
-					arclsETParams = (XppParam[]) arclsParams.ToArray(tModType);
+					Type tXppParamType = Type.GetType("AxaptaObjectWrapper.XppParam");
+					arclsETParams = (XppParam[]) arclsParams.ToArray(tXppParamType);
 				}
 
 				if (tMethodType == MethodType.ClassDecl)
 				{
-					objMethDecl = new AxMethodDeclaration(tVisibility, tMethodType, arclsETModifierss, tRunOn, strClassName, strSuperClass);
+					objMethDecl = new AxMethodDeclaration(tVisibility, tMethodType, arclsETModifiers, tRunOn, strClassName, strSuperClass);
 				}
 				else
 				{
-					objMethDecl = new AxMethodDeclaration(tVisibility, tMethodType, arclsETModifierss, tRunOn, clsMethod, arclsETParams, iIndex);
+					objMethDecl = new AxMethodDeclaration(tVisibility, tMethodType, arclsETModifiers, tRunOn, clsMethod, arclsETParams, iIndex);
 				}    
 			}
             return objMethDecl;
@@ -449,18 +449,13 @@ namespace AxaptaObjectWrapper
 			// depth never goes negative. Trailing whitespace stays in the text.
 			if (tParserState == ParserState.MethodParamDefValue)
 			{
-                int iDiscard;
                 int iParenthesis = 0;
                 
                 iStartIndex = iStringIndex;
                 while(
                     iStringIndex < iLength &&
-                    (CheckAndConsumeWhiteSpace(strDeclarationString, iStringIndex, out iDiscard) ||
-                       !CheckAndConsumeWhiteSpace(strDeclarationString, iStringIndex, out iDiscard)) &&
-                    (iParenthesis != 0 ||
-                    (iParenthesis == 0 && strDeclarationString[iStringIndex] != ',')) &&
-                    (iParenthesis != 0 ||
-                    (iParenthesis == 0 && strDeclarationString[iStringIndex] != ')')))
+                    (iParenthesis != 0 || strDeclarationString[iStringIndex] != ',') &&
+                    (iParenthesis != 0 || strDeclarationString[iStringIndex] != ')'))
                 {
                     if (strDeclarationString[iStringIndex] == '(')
                     {
@@ -745,8 +740,7 @@ namespace AxaptaObjectWrapper
                         RunOn.Client.ToString().ToLower(), RunOn.Server.ToString().ToLower());
                     break;
             }
-            // As with ToString, this needs a method descriptor, which a class declaration does not
-            // have.
+            // This needs a method descriptor, which a class declaration does not have.
             builder.AppendFormat("{0} {1}(",
                 m_clsMethod.ParamTypeName, m_clsMethod.Name);
             XppParam param;
